@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace proHappyBlockCut
+{
+    /// <summary>
+    /// Stop is explicitly 0, so it is the default value.
+    /// </summary>
+    public enum MapState : int
+    {
+        Stop = 0,
+        Runtime,
+    }
+}
