@@ -53,6 +53,16 @@ public class UITipCol : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// Shows tip id, the line of that number in Resources/Config/Tips.txt.
+    /// </summary>
+    public void TxtId(int id)
+    {
+
+        txt.text = Resources.Load<TextAsset>("Config/Tips").text.Split('\n')[id].Trim();
+
+    }
+
 
 
 }

@@ -9,5 +9,7 @@ namespace proHappyBlockCut
     {
         Stop = 0,
         Runtime,
+        Over,
+        Pause,
     }
 }

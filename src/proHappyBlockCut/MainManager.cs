@@ -215,6 +215,16 @@ namespace proHappyBlockCut
             __WinHandle();
         }
 
+        public void FailHandle()
+        {
+            __FailHandle();
+        }
+
+        public void Revive()
+        {
+            __Revive();
+        }
+
         #endregion
 
         #region BoxHandle

@@ -61,7 +61,7 @@ namespace proHappyBlockCut
         /// </summary>
         private void __Update()
         {
-            if (MainManager.Instance.State != State.Pause)
+            if (MainManager.Instance.State != GameState.Pause)
             {
                 if (Input.GetMouseButtonDown(0))
                 {

@@ -120,6 +120,7 @@ namespace proHappyBlockCut
                 {
                     UIManager.Instance.ShowPanel<PanelGame>(panelLevel.Normal);
                     UIManager.Instance.HidePanel<PanelFail>();
+                    MainManager.Instance.Revive();
                 }
             });
 

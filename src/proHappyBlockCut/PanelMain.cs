@@ -35,8 +35,39 @@ namespace proHappyBlockCut {
             ABpath("Panel/PanelMain");
         }
 
+        protected override void _OnInit() {
+            m_panel = m_myTran.Find("panel").gameObject;
+            m_pageSet = m_myTran.Find("panel/pageSet").gameObject;
+            m_currentLvtip = new List<GameObject>();
+            foreach (Transform tip in m_myTran.Find("panel/currentLvtip")) {
+                m_currentLvtip.Add(tip.gameObject);
+            }
+            m_btnStart = m_myTran.Find("panel/btnStart").GetComponent<Button>();
+            m_btnSetting = m_myTran.Find("panel/btnSetting").GetComponent<Button>();
+            m_btnMusic = m_myTran.Find("panel/pageSet/btnMusic").GetComponent<Button>();
+            m_btnVibration = m_myTran.Find("panel/pageSet/btnVibration").GetComponent<Button>();
+            m_btnSkin = m_myTran.Find("panel/btnSkin").GetComponent<Button>();
+            m_btnByAd = m_myTran.Find("panel/btnByAd").GetComponent<Button>();
+            m_txtMoney = m_myTran.Find("panel/txtMoney").GetComponent<Text>();
+            m_txtLv0 = m_myTran.Find("panel/txtLv0").GetComponent<Text>();
+            m_txtLv1 = m_myTran.Find("panel/txtLv1").GetComponent<Text>();
+            m_txtLv2 = m_myTran.Find("panel/txtLv2").GetComponent<Text>();
+            m_imgLvSld = m_myTran.Find("panel/imgLvSld").GetComponent<Image>();
+            m_btnProtocol = m_myTran.Find("panel/btnProtocol").GetComponent<Button>();
+            m_btnPrivacy = m_myTran.Find("panel/btnPrivacy").GetComponent<Button>();
+            m_btnFeedBack = m_myTran.Find("panel/btnFeedBack").GetComponent<Button>();
+            m_btnpromo1 = m_myTran.Find("panel/btnpromo1").GetComponent<Button>();
+            m_btnpromo2 = m_myTran.Find("panel/btnpromo2").GetComponent<Button>();
+            __RefreshLevel();
+            __UpdateMoneyTxt();
+            __CheckSDKButtonStatus();
+        }
+
         protected override void _AddEvent() {
             base._AddEvent();
+            m_btnProtocol.onClick.AddListener(__OpenUserProtocol);
+            m_btnPrivacy.onClick.AddListener(__OpenPrivacyPolicy);
+            m_btnFeedBack.onClick.AddListener(__OpenFeedBackPanel);
             m_btnStart.onClick.AddListener(__StartGame);
             m_btnSetting.onClick.AddListener(__OpenSetPage);
             m_btnMusic.onClick.AddListener(__MusicCol);

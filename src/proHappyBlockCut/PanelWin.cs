@@ -1,6 +1,5 @@
 using DG.Tweening;
 using proHappyBlockCut;
-using proHappyBlockCut.cfg;
 using UnityEngine;
 using UnityEngine.UI;
 using lygame;

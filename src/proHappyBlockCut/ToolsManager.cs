@@ -19,6 +19,7 @@ namespace proHappyBlockCut
         public EffectHandle EH;//动画管理
         public CameraHandle CaH;//镜头管理
         public MathHandle MH;//算法管理
+        public platForm platform;//平台
         #region 外部方法
         /// <summary>
         /// 初始化

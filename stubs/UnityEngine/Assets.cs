@@ -298,7 +298,7 @@ namespace UnityEngine
             for (var t = src.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !f.Name.Contains("k__BackingField"))) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !f.Name.Contains("k__BackingField"))) continue;
                     f.SetValue(dst, MapValue(f.GetValue(src), f.FieldType, map));
                 }
         }

@@ -52,6 +52,7 @@ namespace UnityEngine
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
         {
             var d = target - current;
@@ -152,6 +153,7 @@ namespace UnityEngine
         public static float Cos(float f) => (float)Math.Cos(f);
         /// <summary>Halves round to even, as the engine does.</summary>
         public static float Round(float f) => (float)Math.Round(f);
+        public static float Min(float a, float b) => a < b ? a : b;
         public static float Clamp01(float f) => f < 0 ? 0 : f > 1 ? 1 : f;
     }
 

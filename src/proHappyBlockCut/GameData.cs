@@ -1,0 +1,9 @@
+namespace proHappyBlockCut
+{
+    /// <summary>
+    /// Data handed to a panel; PanelText keeps one.
+    /// </summary>
+    public class GameData
+    {
+    }
+}
