@@ -136,11 +136,13 @@ public class Player
     }
 
     /// <summary>The last active object (the one drawn on top) whose hierarchy path ends with path.</summary>
-    public GameObject Find(string path)
+    public GameObject Find(string path) => Locate(path).go;
+
+    static (GameObject go, string path) Locate(string path)
     {
-        GameObject found = null;
+        (GameObject, string) found = (null, null);
         foreach (var (go, p, _) in All())
-            if (p == path || p.EndsWith("/" + path)) found = go;
+            if (p == path || p.EndsWith("/" + path)) found = (go, p);
         return found;
     }
 
@@ -148,9 +150,10 @@ public class Player
     public string Show(string path = null)
     {
         var sb = new StringBuilder();
-        var under = path == null ? null : Find(path);
+        var (under, full) = path == null ? (null, null) : Locate(path);
         if (path != null && under == null) return "nothing active at " + path + "\n";
-        var items = under == null ? All() : Active(under.transform, under.name, 0);
+        var parent = full?.Substring(0, full.Length - under.name.Length).TrimEnd('/');
+        var items = under == null ? All() : Active(under.transform, parent == "" ? null : parent, 0);
         foreach (var (go, p, depth) in items)
             sb.Append(' ', depth * 2).Append(go.name).Append(Describe(go, p)).Append('\n');
         return sb.ToString();

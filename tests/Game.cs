@@ -30,6 +30,17 @@ public sealed class Game : IDisposable
         Player.Start(scene);
     }
 
+    /// <summary>A game already past its first launch, on the given level.</summary>
+    public static Game AtLevel(int level, Dictionary<string, object> prefs = null)
+    {
+        prefs = prefs ?? new Dictionary<string, object>();
+        prefs["MyBest"] = 1;
+        prefs["CurLevel"] = level;
+        foreach (var key in new[] { "HasBoxType", "HasKnifeType", "HasTailType" })
+            if (!prefs.ContainsKey(key)) prefs[key] = "1,0,0,0,0,0,0,0,0";
+        return new Game("MainScene", prefs);
+    }
+
     /// <summary>Everything printed since the last call.</summary>
     public string Log()
     {
@@ -44,6 +55,8 @@ public sealed class Game : IDisposable
     }
 
     public GameObject Find(string path) => Player.Find(path);
+
+    public string Text(string path) => Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
     public void Dispose()
     {
