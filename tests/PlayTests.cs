@@ -61,13 +61,34 @@ public class PlayTests
     public void ContinuingAfterAWinPaysCoinsAndEntersTheNextLevel()
     {
         using var game = new Game();
-        game.Run("swipe up", "wait 4", "click btnClose", "click btnContinue", "wait 0.1");
+        game.Run("swipe up", "wait 5", "click btnClose", "click btnContinue", "wait 0.1");
         Assert.Null(game.Find("PanelWin(Clone)"));
         Assert.Equal("100", game.Text("PanelGame(Clone)/panel/Gemstone/Text"));
         Assert.Equal(1, PlayerPrefs.GetInt("CurLevel"));
         Assert.NotNull(game.Find("BoxGroup/Lv_1(Clone)"));
         Assert.Null(game.Find("BoxGroup/Lv_0(Clone)"));
         Assert.Equal(20, PlayerPrefs.GetInt("UnlockBoxProgress"));
+    }
+
+    [Fact]
+    public void TheVideoPaysTwoHundredMoreAndAFullBarGivesTheFirstBoxNotOwned()
+    {
+        using (var game = new Game())
+        {
+            game.Run("swipe up", "wait 5", "click btnClose", "click BtnThree");
+            Assert.Equal(300, PlayerPrefs.GetInt("MyMoney"));
+            Assert.Equal(1, PlayerPrefs.GetInt("CurLevel"));
+        }
+        using (var game = Game.AtLevel(0, new Dictionary<string, object> { ["UnlockBoxProgress"] = 80, ["HasBoxType"] = "1,1,0,1,0,0,0,0,0" }))
+        {
+            game.Run("swipe up", "wait 5", "click btnClose");
+            Assert.Null(game.Find("btnContinue"));
+            Assert.Equal(0, PlayerPrefs.GetInt("UnlockBoxProgress"));
+            Assert.Equal("shop_box2", game.Find("Progress/Front").GetComponent<RawImage>().texture.name);
+            game.Run("click btnGet");
+            Assert.Equal("1,1,1,1,0,0,0,0,0", PlayerPrefs.GetString("HasBoxType"));
+            Assert.Equal(100, PlayerPrefs.GetInt("MyMoney"));
+        }
     }
 
     [Fact]
