@@ -15,11 +15,12 @@ public sealed class Game : IDisposable
     readonly TextWriter m_Console = Console.Out;
     readonly StringWriter m_Log = new StringWriter();
     public readonly Player Player;
-    public readonly string DataPath = Path.Combine(Path.GetTempPath(), "blockcut-" + Guid.NewGuid().ToString("N"));
+    public readonly string DataPath;
 
-    /// <summary>prefs are saved before the scene starts, as an earlier session would have left them.</summary>
-    public Game(string scene = "MainScene", Dictionary<string, object> prefs = null)
+    /// <summary>prefs are saved before the scene starts, as an earlier session would have left them; dataPath reopens an earlier game's data.</summary>
+    public Game(string scene = "MainScene", Dictionary<string, object> prefs = null, string dataPath = null)
     {
+        DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "blockcut-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
         ClearSingletons();
         Console.SetOut(m_Log);

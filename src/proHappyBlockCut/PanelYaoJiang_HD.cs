@@ -223,6 +223,7 @@ namespace proHappyBlockCut
                 PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>().TxtId(7);
                 return;
             }
+            isZhuan = true;
 
             // The lever turns -120° and then +120° around the world axis, which returns it to
             // where it started.
