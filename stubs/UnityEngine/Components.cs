@@ -181,12 +181,11 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer { }
 
-    /// <summary>Records the state it was told to play, for whoever looks.</summary>
+    /// <summary>Records the state it was told to play.</summary>
     public class Animator : Behaviour
     {
         public string state { get; private set; }
         public void Play(string stateName) => state = stateName;
-        public void SetTrigger(string name) => state = name;
     }
 
     public class AudioSource : Behaviour
@@ -257,18 +256,10 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out var i) ? i : 0;
-        public static float GetFloat(string key) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : 0;
         public static string GetString(string key) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : "";
         public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            File.WriteAllText(s_File, "{}");
-        }
     }
 
     public static class Debug

@@ -301,7 +301,6 @@ namespace UnityEngine
     public struct Touch
     {
         public int fingerId { get; internal set; }
-        public Vector2 position { get; internal set; }
     }
 
     /// <summary>The primary pointer as the player feeds it: a mouse button that also counts as touch 0 while held.</summary>
@@ -327,7 +326,6 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition => s_Position;
-        public static bool GetMouseButton(int button) => button == 0 && s_Held;
         public static bool GetMouseButtonDown(int button) => button == 0 && s_Held && !s_WasHeld;
         public static bool GetMouseButtonUp(int button) => button == 0 && !s_Held && s_WasHeld;
         public static int touchCount => s_Held ? 1 : 0;
@@ -335,7 +333,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
-            return new Touch { fingerId = 0, position = s_Position };
+            return new Touch { fingerId = 0 };
         }
     }
 }
