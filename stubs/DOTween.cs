@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad, OutCubic, OutCirc }
+    public enum Ease { OutQuad, OutCubic, OutCirc }
 
     public enum RotateMode { Fast, WorldAxisAdd }
 
@@ -65,7 +65,6 @@ namespace DG.Tweening
             float u = 1 - t;
             switch (m_Ease)
             {
-                case Ease.Linear: return t;
                 case Ease.OutCubic: return 1 - u * u * u;
                 case Ease.OutCirc: return (float)Math.Sqrt(1 - u * u);
                 default: return 1 - u * u;
