@@ -442,8 +442,7 @@ namespace proHappyBlockCut
 
         private Points __GetPoint(Vector3 world)
         {
-            Vector3 local = m_tranRoot.InverseTransformPoint(world);
-            return new Points((int)Mathf.Round(local.x), (int)Mathf.Round(local.z));
+            return Points.OnLevel(m_tranRoot, world);
         }
 
         private bool __OnBoard(Points pos)

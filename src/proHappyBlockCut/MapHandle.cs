@@ -232,8 +232,7 @@ namespace proHappyBlockCut
 
         private Points __GetPoint(Transform tran)
         {
-            Vector3 local = m_objMap.transform.InverseTransformPoint(tran.position);
-            return new Points((int)Mathf.Round(local.x), (int)Mathf.Round(local.z));
+            return Points.OnLevel(m_objMap.transform, tran.position);
         }
 
         private List<Transform> __Children(Transform root, string name)

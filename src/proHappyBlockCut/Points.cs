@@ -17,6 +17,15 @@ namespace proHappyBlockCut
             this.x = x;
             this.z = z;
         }
+
+        /// <summary>
+        /// The cell under a world position, on the level whose root is given.
+        /// </summary>
+        public static Points OnLevel(Transform root, Vector3 world)
+        {
+            Vector3 local = root.InverseTransformPoint(world);
+            return new Points((int)Mathf.Round(local.x), (int)Mathf.Round(local.z));
+        }
     }
 
     /// <summary>
