@@ -150,9 +150,16 @@ public class MenuTests
         using var game = AtHome();
         game.Run("click btnStart");
         Assert.False(Active(game, "btnTryOutAd"));
-        game.Run("click btnTryOutNormal");
+        game.Run("click btnTryOutNormal", "wait 0.1");
         Assert.Equal(3, PlayerPrefs.GetInt("PanelTry"));
         Assert.False(Active(game, "PanelTryOut(Clone)"));
+        var blocks = game.Find("Lv_2(Clone)/Box").transform;
+        Assert.True(blocks.childCount > 0);
+        var skin = blocks.GetChild(0).Find("Model").GetChild(0).name;
+        Assert.Matches(@"^Box[1-8]\(Clone\)$", skin);
+        for (int i = 0; i < blocks.childCount; i++)
+            Assert.Equal(skin, blocks.GetChild(i).Find("Model").GetChild(0).name);
+        Assert.Equal(0, PlayerPrefs.GetInt("CurBoxType"));
 
         UIManager.Instance.ShowPanel<PanelTryOut>();
         Assert.False(Active(game, "btnTryOutNormal"));

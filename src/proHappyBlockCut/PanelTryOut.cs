@@ -132,6 +132,7 @@ namespace proHappyBlockCut{
 
 		private void __UseThisColor()
 		{
+			MainManager.Instance.SetBoxItemType (m_curShowIndex);
         }
 
 		protected override void _RemoveAtAll ()
