@@ -42,16 +42,18 @@ public class EventTests
         game.Run("click PanelWithdrawTip_HD(Clone)/Panel/btnClose");
 
         Data.xunBaoCount = 1;
-        Data.xunBaoIndex = 13;
+        Data.xunBaoIndex = 12;
         game.Run("click btnXunBao", "click grids/cell3");
         Assert.Equal("前进2格", game.Text("UIPool/Tip(Clone)/Text"));
         game.Run("click PanelXunBao_HD(Clone)/Panel/btnXunBao", "wait 0.5");
         Assert.True(Active(game, "Panel/shaizi"));
+        Assert.Equal("0", game.Find("Panel/btnXunBao").transform.Find("img/txtCount").GetComponent<UnityEngine.UI.Text>().text);
         game.Run("click PanelXunBao_HD(Clone)/Panel/btnBack");
         Assert.True(Active(game, "PanelXunBao_HD(Clone)"));
         game.Run("wait 7");
         Assert.Equal(18, Data.xunBaoIndex);
         Assert.True(Data.isFirestLing);
+        Assert.Contains("\"xunBaoCount\":0", System.IO.File.ReadAllText(game.DataPath + "/HD_Data.json"));
         Assert.True(Active(game, "Panel_HD(Clone)/Panel/Types/Type3"));
         Assert.Equal("5", game.Text("Panel_HD(Clone)/Panel/txtValue"));
         game.Run("click btnLing");
@@ -63,6 +65,8 @@ public class EventTests
         Assert.Equal("1/30", game.Text("PanelWithdraw_HD(Clone)/Panel/txtProgress"));
         game.Run("click PanelWithdraw_HD(Clone)/Panel/btnClose", "click PanelXunBao_HD(Clone)/Panel/btnBack");
         Assert.False(Active(game, "PanelXunBao_HD(Clone)"));
+        game.Run("click btnXunBao", "click PanelXunBao_HD(Clone)/Panel/btnXunBao");
+        Assert.True(Active(game, "PanelWithdrawTip_HD(Clone)"));
     }
 
     static object Call(object target, string method, params object[] args) =>

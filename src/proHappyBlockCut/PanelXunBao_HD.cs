@@ -214,6 +214,7 @@ namespace proHappyBlockCut
                 ang = Random.Range(-360, 1);
             }
 
+            hd_JsonData.xunBaoCount--;
             __UpdataInfo();
 
             // The roll is fixed from the target angle before any animation runs. The wheel and die
