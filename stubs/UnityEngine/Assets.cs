@@ -18,7 +18,7 @@ namespace UnityEngine
         public string text => Encoding.UTF8.GetString(bytes);
     }
 
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture : Object
     {
@@ -95,9 +95,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect, name = texture.name };
     }
 
     public class Material : Object
@@ -176,7 +175,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Prefab files are JSON, one object per GameObject:
-    /// {"name":"btnBack","active":true,"tag":"Box","layer":8,"position":[x,y,z],"rotation":[x,y,z],"scale":[x,y,z],
+    /// {"name":"btnBack","active":true,"tag":"Box","position":[x,y,z],"rotation":[x,y,z],"scale":[x,y,z],
     ///  "components":[{"type":"Button"},{"type":"Text","text":"0"}],"children":[...]}
     /// A component is found by class name; its other keys set public fields or properties.
     /// Instantiate copies a hierarchy: new components with their public and [SerializeField] fields,
@@ -210,7 +209,6 @@ namespace UnityEngine
             if (parent != null) { go.transform.m_Parent = parent; parent.m_Children.Add(go.transform); }
             if (e.TryGetProperty("active", out var a)) go.m_ActiveSelf = a.GetBoolean();
             if (e.TryGetProperty("tag", out var tag)) go.tag = tag.GetString();
-            if (e.TryGetProperty("layer", out var layer)) go.layer = layer.GetInt32();
             if (e.TryGetProperty("components", out var comps))
                 foreach (var ce in comps.EnumerateArray())
                 {
@@ -274,7 +272,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, true) { m_ActiveSelf = src.m_ActiveSelf, tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, true) { m_ActiveSelf = src.m_ActiveSelf, tag = src.tag };
             if (src.transform is RectTransform) go.UseRectTransform();
             go.transform.CopyLocal(src.transform);
             if (parent != null) { go.transform.m_Parent = parent; parent.m_Children.Add(go.transform); }

@@ -15,13 +15,12 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
-        /// <summary>The world box: position plus centre, size times lossy scale; rotation is ignored.</summary>
+        /// <summary>The world box: position, size times lossy scale; rotation is ignored.</summary>
         internal void Bounds(out Vector3 min, out Vector3 max)
         {
-            var c = transform.position + center;
+            var c = transform.position;
             var s = Vector3.Scale(size, transform.lossyScale);
             var h = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) / 2;
             min = c - h;
@@ -129,7 +128,7 @@ namespace UnityEngine
                 if (miss) continue;
                 best = tmin;
                 found = true;
-                hit = new RaycastHit { collider = b, distance = tmin, point = ray.origin + ray.direction * tmin };
+                hit = new RaycastHit { collider = b };
             }
             return found;
         }

@@ -289,13 +289,13 @@ namespace UnityEngine
     /// <summary>Scaled and unscaled time; a frame is 1/60 s.</summary>
     public static class Time
     {
-        public static float timeScale { get; set; } = 1;
+        public static float timeScale { get; } = 1;
         public static float unscaledDeltaTime => 1f / 60;
         public static float deltaTime => unscaledDeltaTime * timeScale;
         public static float fixedDeltaTime => 0.02f;
         public static float time { get; private set; }
         internal static void Advance() => time += deltaTime;
-        internal static void Reset() { time = 0; timeScale = 1; }
+        internal static void Reset() { time = 0; }
     }
 
     public struct Touch

@@ -17,7 +17,6 @@ namespace UnityEngine
         public virtual string name { get => m_Name; set => m_Name = value; }
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
-        public static implicit operator bool(Object o) => !IsNull(o);
         public static bool operator ==(Object a, Object b)
         {
             bool an = IsNull(a), bn = IsNull(b);
@@ -75,14 +74,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField] bool m_Enabled = true;
         internal bool m_Awoken, m_Running, m_Started;
-
-        public bool enabled
-        {
-            get => m_Enabled;
-            set { m_Enabled = value; Refresh(); }
-        }
 
         /// <summary>Awake once the object is active, OnEnable/OnDisable as it starts or stops running.</summary>
         internal void Refresh()
@@ -95,17 +87,16 @@ namespace UnityEngine
                 Engine.Send(this, "Awake");
                 if (m_Destroyed || !m_GameObject.activeInHierarchy) return;
             }
-            bool run = active && m_Enabled;
-            if (run && !m_Running)
+            if (active && !m_Running)
             {
                 m_Running = true;
                 Engine.Send(this, "OnEnable");
             }
-            else if (!run && m_Running)
+            else if (!active && m_Running)
             {
                 m_Running = false;
                 Engine.Send(this, "OnDisable");
-                if (!active && this is MonoBehaviour mb) mb.StopAllCoroutines();
+                if (this is MonoBehaviour mb) mb.StopAllCoroutines();
             }
         }
     }
@@ -134,7 +125,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
 
