@@ -69,6 +69,11 @@ public class BoardTests
         Assert.Null(game.Find("HDMod/HD0"));
         Assert.Equal(new Vector3(2, 0, 2), Block(game, "Lv_1(Clone)", 0).position);
         Assert.Contains("[analytics] finish Level_1", game.Log());
+
+        using var two = Game.AtLevel(2);
+        two.Run("swipe down", "wait 1");
+        Assert.Equal(new Vector3(0, 0, 1), Block(two, "Lv_2(Clone)", 1).position);
+        Assert.DoesNotContain("finish", two.Log());
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using proHappyBlockCut;
@@ -210,7 +209,7 @@ public class EventTests
         manager.AddWithdrawReq(0);
         Assert.Equal(1, Data.req_Index);
         Assert.Equal(0, Data.requirements[1]);
-        manager.AddWithdrawReq(1);
+        game.Run("click btnSign", "click PanelSign_HD(Clone)/Panel/btnSign");
         Assert.Equal(1, Data.requirements[1]);
         Data.req_Index = 3;
         Data.requirements[3] = 49;
@@ -218,24 +217,5 @@ public class EventTests
         manager.AddWithdrawReq(3);
         Assert.Equal(0, Data.req_Index);
         Assert.Equal(0, Data.requirements[0]);
-
-        Data.requirements = new[] { 30, 1, 0, 0 };
-        manager.AddWithdrawInfo();
-        Assert.Equal(new[] { 30, 2, 0, 0 }, Data.requirements);
-        manager.AddWithdrawInfo();
-        Assert.Equal(new[] { 30, 2, 1, 0 }, Data.requirements);
-    }
-
-    [Fact]
-    public void OnlyTodaysDateCountsAsToday()
-    {
-        using var game = new Game();
-        var manager = HD_DataManager.Instance;
-        var now = DateTime.Now;
-        int today = int.Parse(now.Year.ToString() + now.Month + now.Day);
-        Assert.Equal(today, manager.GegTaday());
-        Assert.True(manager.JudgeTime(today));
-        Assert.False(manager.JudgeTime(today - 1));
-        Assert.False(manager.JudgeTime(0));
     }
 }

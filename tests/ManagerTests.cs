@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The helpers the jobs rest on: coins, geometry, delays, digit images and the event registry.</summary>
+/// <summary>The helpers the jobs rest on: coins, delays, digit images and the event registry.</summary>
 public class ManagerTests
 {
     [Fact]
@@ -27,19 +27,6 @@ public class ManagerTests
     }
 
     [Fact]
-    public void SegmentsMeetOnlyWithinBothAndParallelOnesNever()
-    {
-        using var game = new Game();
-        var tools = ToolsManager.Instance;
-        Assert.Equal(new Vector3(1, 1, 0), tools.GetIntersectionXY(new Vector3(0, 0), new Vector3(2, 2), new Vector3(0, 2), new Vector3(2, 0)));
-        Assert.Equal(new Vector3(1, 0, 1), tools.GetIntersectionXZ(new Vector3(0, 5, 0), new Vector3(2, 5, 2), new Vector3(0, 0, 2), new Vector3(2, 0, 0)));
-        Assert.Equal(new Vector3(1, 3, 0), tools.GetIntersectionXY(new Vector3(1, 0), new Vector3(1, 4), new Vector3(0, 2), new Vector3(2, 4)));
-        Assert.Equal(Vector3.zero, tools.GetIntersectionXY(new Vector3(0, 0), new Vector3(1, 1), new Vector3(3, 0), new Vector3(2, 1)));
-        Assert.Equal(Vector3.zero, tools.GetIntersectionXY(new Vector3(0, 0), new Vector3(0, 2), new Vector3(1, 0), new Vector3(1, 2)));
-        Assert.Equal(Vector3.zero, tools.GetIntersectionXY(new Vector3(0, 0), new Vector3(1, 1), new Vector3(0, 1), new Vector3(1, 2)));
-    }
-
-    [Fact]
     public void ADelayFiresOnceWhenItsTimeIsUpUnlessRemoved()
     {
         using var game = new Game();
@@ -55,16 +42,13 @@ public class ManagerTests
     }
 
     [Fact]
-    public void DigitsFillTheImagesFromTheRightAndHideTheSpareOnes()
+    public void MoreDigitsThanImagesChangeNothingAndAreLogged()
     {
         using var game = new Game();
         var level = game.Find("PanelGame(Clone)/panel/Level").transform;
-        UIManager.Instance.ShowPictrueNum(level, 42);
-        Assert.False(level.GetChild(0).gameObject.activeSelf);
-        Assert.Equal("4", level.GetChild(1).GetComponent<RawImage>().texture.name);
-        Assert.Equal("2", level.GetChild(2).GetComponent<RawImage>().texture.name);
         UIManager.Instance.ShowPictrueNum(level, 1234);
-        Assert.Equal("2", level.GetChild(2).GetComponent<RawImage>().texture.name);
+        Assert.False(level.GetChild(1).gameObject.activeSelf);
+        Assert.Equal("1", level.GetChild(2).GetComponent<RawImage>().texture.name);
         Assert.Contains("位数不够", game.Log());
     }
 

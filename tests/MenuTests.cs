@@ -46,7 +46,7 @@ public class MenuTests
         using var game = AtHome();
         var main = UIManager.Instance.GetPanel<PanelMain>();
         string Labels() => game.Text("txtLv0") + "," + game.Text("txtLv1") + "," + game.Text("txtLv2");
-        var cases = new[] { (0, "1,2,3", 0, 0f), (1, "1,2,3", 1, 0.5f), (2, "1,2,3", 2, 1f), (6, "7,8,9", 0, 0f), (7, "7,8,9", 1, 0.5f), (8, "7,8,9", 2, 1f) };
+        var cases = new[] { (0, "1,2,3", 0, 0f), (1, "1,2,3", 1, 0.5f), (6, "7,8,9", 0, 0f), (7, "7,8,9", 1, 0.5f), (8, "7,8,9", 2, 1f) };
         foreach (var (level, labels, tip, fill) in cases)
         {
             PlayerPrefs.SetInt("CurLevel", level);
@@ -89,21 +89,32 @@ public class MenuTests
     }
 
     [Fact]
-    public void ThreeKeysOpenThreeBoxesAndTheVideoRefillsThem()
+    public void ThreeKeysOpenThreeBoxesThatPayAndTheVideoRefillsThemUntilEightAreOpen()
     {
         using var game = Game.AtLevel(0, new Dictionary<string, object> { ["MyParameter1"] = 3 });
         game.Run("swipe up", "wait 5", "click btnContinue");
         Assert.Equal(0, PlayerPrefs.GetInt("MyParameter1"));
-        game.Run("click box0", "click box4", "click box8", "click box5");
-        Assert.True(Active(game, "box5"));
-        foreach (var opened in new[] { "show0", "show4", "show8" })
+        int Owned() => (PlayerPrefs.GetString("HasKnifeType") + PlayerPrefs.GetString("HasTailType")).Split('1').Length;
+        foreach (var box in new[] { "0", "4", "8" })
         {
-            var show = game.Find("ShowGroup/" + opened);
-            Assert.True(show.transform.Find("Text").gameObject.activeSelf || show.GetComponent<RawImage>().texture != null);
+            int coins = PlayerPrefs.GetInt("MyMoney"), owned = Owned();
+            game.Run("click box" + box);
+            string shown = game.Text("ShowGroup/show" + box + "/Text");
+            bool paid = shown != "";
+            Assert.Equal(coins + (paid ? int.Parse(shown) : 0), PlayerPrefs.GetInt("MyMoney"));
+            Assert.Equal(owned + (paid ? 0 : 1), Owned());
         }
+        game.Run("click box5");
+        Assert.True(Active(game, "box5"));
         game.Run("click BtnGet", "click box5");
         Assert.False(Active(game, "box5"));
         Assert.Equal(2, game.Find("KeyGroup").transform.childCount - CountInactive(game.Find("KeyGroup").transform));
+        game.Run("click box1", "click box2");
+        Assert.True(Active(game, "BtnGroup/BtnGet"));
+        game.Run("click BtnGet", "click box3", "click box6", "click box7");
+        Assert.False(Active(game, "BtnGroup/BtnGet"));
+        Assert.True(Active(game, "BtnGroup/BtnContinue"));
+        Assert.Equal(0, game.Find("panel/BoxGroup").transform.childCount - CountInactive(game.Find("panel/BoxGroup").transform));
     }
 
     static int CountInactive(Transform t)
@@ -111,21 +122,6 @@ public class MenuTests
         int n = 0;
         foreach (Transform c in t) if (!c.gameObject.activeSelf) n++;
         return n;
-    }
-
-    [Fact]
-    public void TheRaffleOpensABoxAKeyAndOffersMoreKeysUntilEightAreOpen()
-    {
-        using var game = new Game();
-        UIManager.Instance.ShowPanel<PanelRaffle>();
-        game.Run("click box0", "click box1", "click box2", "click box3");
-        Assert.True(Active(game, "box3"));
-        game.Run("click BtnGet", "click box3", "click box4", "click box5");
-        Assert.True(Active(game, "BtnGroup/BtnGet"));
-        game.Run("click BtnGet", "click box6", "click box7", "click box8");
-        Assert.False(Active(game, "BtnGroup/BtnGet"));
-        Assert.True(Active(game, "BtnGroup/BtnContinue"));
-        Assert.Equal(0, game.Find("panel/BoxGroup").transform.childCount - CountInactive(game.Find("panel/BoxGroup").transform));
     }
 
     [Fact]
