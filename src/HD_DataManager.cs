@@ -149,8 +149,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
 
         {
 
-            // Digits are concatenated without padding, so 1 Nov and 11 Jan both give 2024111.
-            tempTime = int.Parse(DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString());
+            tempTime = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
 
         }
 
@@ -192,7 +191,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
 
         {
 
-            tempTime = int.Parse(DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString());
+            tempTime = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
 
         }
 
@@ -230,7 +229,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
 
         {
 
-            tempTime = int.Parse(DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString());
+            tempTime = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
 
         }
 
@@ -307,7 +306,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
 
         {
 
-            tempTime = int.Parse(DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString());
+            tempTime = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
 
         }
 

@@ -24,6 +24,9 @@ public class MainPanel : MonoBehaviour {
 
     void OnEnable() {
         CheckSDKButtonStatus();
+        // Cleared first, so enabling the panel again does not stack a second listener.
+        promoBtn1.onClick.RemoveAllListeners();
+        promoBtn2.onClick.RemoveAllListeners();
         promoBtn1.onClick.AddListener(delegate () {
             ToolsManager.Instance.PlayAudio(0, false);
             Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -82,18 +85,21 @@ public class MainPanel : MonoBehaviour {
     /// </summary>
     IEnumerator CheckSDKButtonCoroutine(Button button, string url)
     {
-        var targetFile = new WWW(url);
-        yield return new WaitUntil(() => targetFile.isDone);
-        Texture2D texture = targetFile.texture;
-        // The rect covers the whole texture with a centred pivot; a 128x128 icon gives Rect(0, 0,
-        // 128, 128).
-        Sprite sprite = Sprite.Create(targetFile.texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-        Image button_image = button.GetComponent<Image>();
-        button_image.sprite = sprite;
-        // The button takes the icon's pixel size.
-        button_image.SetNativeSize();
-        if (button.gameObject.activeInHierarchy ==false) {
-            button.gameObject.SetActive(true);
+        using (var targetFile = new WWW(url)) {
+            yield return new WaitUntil(() => targetFile.isDone);
+            // A failed download leaves the button's image as it was.
+            if (targetFile.error != null) yield break;
+            Texture2D texture = targetFile.texture;
+            // The rect covers the whole texture with a centred pivot; a 128x128 icon gives Rect(0, 0,
+            // 128, 128).
+            Sprite sprite = Sprite.Create(targetFile.texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+            Image button_image = button.GetComponent<Image>();
+            button_image.sprite = sprite;
+            // The button takes the icon's pixel size.
+            button_image.SetNativeSize();
+            if (button.gameObject.activeInHierarchy ==false) {
+                button.gameObject.SetActive(true);
+            }
         }
     }
 }

@@ -43,12 +43,11 @@ public abstract class MonoSingleton<T> : MonoBehaviour
                 {
 
                     // Created lazily on first access when none is in the scene; _name is never
-                    // assigned, so the name is set on the next line.
+                    // assigned, so the name is set on the next line. Awake runs Init as the
+                    // component is added.
                     _instance = new GameObject(_name, typeof(T)).GetComponent<T>();
 
                     _instance.name = string.Format("[{0}]",typeof(T));
-
-                    _instance.Init();
 
                 }
 
@@ -99,9 +98,8 @@ public abstract class MonoSingleton<T> : MonoBehaviour
 
     {
 
-        // A destroyed duplicate also reaches here and would clear the shared instance, since the
-        // check is not against this.
-        if (_instance != null)
+        // A destroyed duplicate also reaches here and leaves the shared instance alone.
+        if (_instance == this)
 
         {
 

@@ -12,7 +12,7 @@ public class TestMono : MonoBehaviour {
         if (Input.GetMouseButtonDown(2)) {
             Material[] materials = ren.materials;
             materials[0] = mat;
-            materials[25] = mat;
+            if (materials.Length > 25) materials[25] = mat;
             // The materials property returns a copy, so edits apply only after assigning it back.
             ren.materials = materials;
         }

@@ -136,7 +136,7 @@ public class EventTests
     }
 
     [Fact]
-    public void AtMostFivePicksAndEveryUnclaimedPickIsRefunded()
+    public void AtMostFivePicksEveryUnclaimedPickIsRefundedAndASecondPullKeepsTheDraw()
     {
         using var game = new Game();
         Data.yaoJiangCount = 7;
@@ -150,6 +150,10 @@ public class EventTests
         Assert.Equal(3, Data.yaoJiangCount);
         game.Run("click PanelYaoJiang_HD(Clone)/Panel/btnClose");
         Assert.Equal(7, Data.yaoJiangCount);
+        game.Run("click btnYaoJiang", "click num1", "click num2", "click num3", "click num4", "click num5", "click btnYaoGan", "wait 1", "click btnYaoGan", "wait 6.1");
+        int matches = 0;
+        for (int i = 1; i <= 3; i++) if (int.Parse(game.Text("txtAward_" + i)) <= 5) matches++;
+        Assert.Equal(matches.ToString(), game.Text("txtAwardCount"));
     }
 
     [Fact]

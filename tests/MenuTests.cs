@@ -33,6 +33,11 @@ public class MenuTests
         game.Log();
         game.Run("click btnpromo2", "click btnProtocol", "click btnPrivacy", "click btnFeedBack");
         Assert.Contains("[sdk] open promoted app 2", game.Log());
+        var promo = game.Find("btnpromo1").GetComponent<Button>();
+        var icon = promo.GetComponent<Image>().sprite;
+        MainManager.Instance.CheckSDKButtonCoroutine(promo, "missing.png");
+        game.Run("wait 0.1");
+        Assert.Same(icon, promo.GetComponent<Image>().sprite);
         Assert.True(Active(game, "PanelFeedBack(Clone)"));
         game.Run("click window/btnClose", "click btnStart");
         Assert.False(Active(game, "PanelMain(Clone)"));
@@ -79,13 +84,15 @@ public class MenuTests
     }
 
     [Fact]
-    public void ALockedItemIsNotSoldWhenCoinsAreShort()
+    public void NothingIsSoldWhenCoinsAreShortOrEveryItemIsOwned()
     {
-        using var game = Game.AtLevel(0, new Dictionary<string, object> { ["MyMoney"] = 1199 });
+        using var game = Game.AtLevel(0, new Dictionary<string, object> { ["MyMoney"] = 1199, ["HasTailType"] = "1,1,1,1,1,1,1,1,1" });
         game.Run("click btnShop", "click Page/Box/item3");
         Assert.Equal("1,0,0,0,0,0,0,0,0", PlayerPrefs.GetString("HasBoxType"));
         Assert.Equal(1199, PlayerPrefs.GetInt("MyMoney"));
         Assert.True(Active(game, "Page/Box/item3/Mask"));
+        game.Run("click btnTail", "click btnRandom");
+        Assert.Equal(1199, PlayerPrefs.GetInt("MyMoney"));
     }
 
     [Fact]

@@ -142,7 +142,8 @@ namespace proHappyBlockCut
             Debug.Log("全部删除");
             if (m_listObj != null && m_listObj.Count > 0)
             {
-                for (int i = 0; i < m_listObj.Count; i++)
+                // Backwards, since RemoveMySelf takes each one out of the list.
+                for (int i = m_listObj.Count - 1; i >= 0; i--)
                 {
                     if (m_listObj[i] != null)
                     {

@@ -284,8 +284,8 @@ namespace proHappyBlockCut
             using (UnityWebRequest www = UnityWebRequest.Get(pathf))
             {
                 yield return www.Send();
-                // On a network error raw keeps its current texture.
-                if (www.isNetworkError)
+                // On a network or HTTP error raw keeps its current texture.
+                if (www.isNetworkError || www.isHttpError)
                 {
                     Debug.Log(www.error);
                 }
@@ -326,22 +326,26 @@ namespace proHappyBlockCut
         }
         private IEnumerator CheckSDKButtonCoroutine(Button button, string url)
         {
-            WWW targetFile = new WWW(url);
-            // Polls isDone once per frame until the download ends.
-            yield return new WaitUntil(() => targetFile.isDone);
-
-            Texture2D texture = targetFile.texture;
-            Sprite sprite = Sprite.Create(targetFile.texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            Image buttonImage = button.GetComponent<Image>();
-
-            buttonImage.sprite = sprite;
-            // Sizes the image to the downloaded texture's pixels. The button is shown only after
-            // the sprite is in place.
-            buttonImage.SetNativeSize();
-
-            if (!button.gameObject.activeInHierarchy)
+            using (WWW targetFile = new WWW(url))
             {
-                button.gameObject.SetActive(true);
+                // Polls isDone once per frame until the download ends. A failed download leaves
+                // the button's image as it was.
+                yield return new WaitUntil(() => targetFile.isDone);
+                if (targetFile.error != null) yield break;
+
+                Texture2D texture = targetFile.texture;
+                Sprite sprite = Sprite.Create(targetFile.texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                Image buttonImage = button.GetComponent<Image>();
+
+                buttonImage.sprite = sprite;
+                // Sizes the image to the downloaded texture's pixels. The button is shown only after
+                // the sprite is in place.
+                buttonImage.SetNativeSize();
+
+                if (!button.gameObject.activeInHierarchy)
+                {
+                    button.gameObject.SetActive(true);
+                }
             }
         }
 

@@ -154,9 +154,8 @@ namespace proHappyBlockCut
         /// </summary>
         private void __EtnerUICheck()
         {
-            // This reads touch 0 even for mouse input, so it needs at least one active touch when
-            // the button goes down.
-            int id = Input.GetTouch(0).fingerId;
+            // With no touch, as with a mouse, -1 is the mouse pointer's id.
+            int id = Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1;
             m_isEnterUI = UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(id);
         }
 

@@ -196,7 +196,7 @@ namespace proHappyBlockCut{
             GameObject obj = ToolsManager.Instance.ResourcesLoad("Item/Box/ModelUI/Box" + index);
             obj.transform.SetParent(m_objShowBox.transform);
             obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            obj.transform.localRotation = Quaternion.identity;
 		}
 
 		private void __ShowKnife(int index)
@@ -210,7 +210,7 @@ namespace proHappyBlockCut{
             GameObject obj = ToolsManager.Instance.ResourcesLoad("Item/KnifeModel/Knife" + index);
             obj.transform.SetParent(m_objShowKnife.transform);
             obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            obj.transform.localRotation = Quaternion.identity;
 		}
 
         private void __ShowTail(int index)
@@ -224,7 +224,7 @@ namespace proHappyBlockCut{
             GameObject obj = ToolsManager.Instance.ResourcesLoad("Item/UITail/Tail"+index);
             obj.transform.SetParent(m_objShowTail.transform);
             obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            obj.transform.localRotation = Quaternion.identity;
         }
 
 		/// <summary>
@@ -325,12 +325,13 @@ namespace proHappyBlockCut{
         }
 
         /// <summary>
-        /// A random unlock costs 500 coins. The charge is taken first, and the draw runs only if
-        /// IncomeExpensesMoney reports success.
+        /// A random unlock costs 500 coins. It is charged only while the page has an item left to
+        /// unlock, and the draw runs only if IncomeExpensesMoney reports success.
         /// </summary>
         private void __OnRandom()
         {
-            if (DataManager.Instance.IncomeExpensesMoney (-500)) {
+            string[] curList = m_intCurPageIndex == 0 ? m_listHasBox : m_intCurPageIndex == 1 ? m_listHasKnife : m_listHasTail;
+            if (Array.IndexOf (curList, "0") >= 0 && DataManager.Instance.IncomeExpensesMoney (-500)) {
 				if (m_intCurPageIndex == 0) {
                     // The draw changes the array in place. It is saved right after so the new
                     // unlock survives a restart.

@@ -208,8 +208,6 @@ namespace proHappyBlockCut
                 Singleton<HD_DataManager>.Instance.SaveByJson();
             }
 
-            awardCount = 0;
-
             // This check runs before the other guards. Draws are already charged when numbers are
             // picked, so the lever itself spends nothing.
             if (hd_JsonData.yaoJiangCount < 0) return;
@@ -224,6 +222,7 @@ namespace proHappyBlockCut
                 return;
             }
             isZhuan = true;
+            awardCount = 0;
 
             // The lever turns -120° and then +120° around the world axis, which returns it to
             // where it started.

@@ -262,7 +262,7 @@ namespace proHappyBlockCut
         /// </summary>
         public GameObject ResourcesLoad(string str)
         {
-            return __ResourcesLoad(str,Vector3.zero,new Quaternion(0,0,0,0),null);
+            return __ResourcesLoad(str,Vector3.zero,Quaternion.identity,null);
         }
         /// <summary>
         /// 加载地图素材

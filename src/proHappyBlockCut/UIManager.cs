@@ -96,7 +96,7 @@ namespace proHappyBlockCut
             {
                 // Instantiated under the canvas first, then moved to its layer; a level with no
                 // matching case stays directly under the canvas.
-                target = UnityEngine.Object.Instantiate(obj, Vector3.zero, default, Com.m_tranCanvas) as GameObject;
+                target = UnityEngine.Object.Instantiate(obj, Vector3.zero, Quaternion.identity, Com.m_tranCanvas) as GameObject;
                 switch (level)
                 {
                     case panelLevel.Normal:

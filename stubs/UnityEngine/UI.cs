@@ -18,6 +18,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_Calls.Add(call);
+        public void RemoveAllListeners() => m_Calls.Clear();
         public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
         public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); }
     }
@@ -171,6 +172,8 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public string error { get; private set; }
         public bool isNetworkError => error != null;
+        /// <summary>Only local files are read, and they carry no HTTP status.</summary>
+        public bool isHttpError => false;
 
         public AsyncOperation Send()
         {
